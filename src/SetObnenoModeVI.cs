@@ -1,0 +1,51 @@
+using System.Runtime.Serialization;
+
+namespace NationalInstruments.PackageBuilder.Plugins.LVDistributionSupport
+{
+   /// <summary>
+   /// Call to LabVIEW STF support to set OBNENO_MODE.lvlps in support of VIStreamAccess usage
+   /// </summary>
+   internal sealed class SetObnenoModeVI : System.IDisposable
+   {
+      [DataContract]
+      class Input_SetObnenoModeVI
+      {
+      }
+
+      [DataContract]
+      class Output_SetObnenoModeVI
+      {
+      }
+
+      internal const string VIName = "SetObnenoMode.vi";
+
+      private readonly LVInterop _lvInterop;
+      private readonly LVSupportVI _lVSupportVI;
+
+      internal SetObnenoModeVI(string viPath, LVInterop lvInterop)
+      {
+         _lvInterop = lvInterop;
+         _lVSupportVI = new LVSupportVI(viPath, _lvInterop);
+      }
+
+      /// <summary>
+      /// Always returns true; failures reach the caller only as exceptions from LVSupportVI.Call.
+      /// </summary>
+      internal bool Call()
+      {
+         bool success = true;
+
+         var input = new Input_SetObnenoModeVI();
+
+         // The output type is empty, so nothing is read from the reply beyond the error checks.
+         _lVSupportVI.Call(input, out Output_SetObnenoModeVI output);
+
+         return success;
+      }
+
+      public void Dispose()
+      {
+         _lVSupportVI?.Dispose();
+      }
+   }
+}
