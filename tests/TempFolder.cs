@@ -9,21 +9,11 @@ namespace LVDistributionSupport.Tests
     internal sealed class TempFolder : IDisposable
     {
         /// <summary>
-        /// A project with a VI at the top, a VI in a folder, a class and a packed library build
-        /// specification.
+        /// The example's sample project: a VI at the top, a VI in a folder, a class and a packed
+        /// library build specification "My PPL".
         /// </summary>
-        public const string SampleProject = @"<Project Type=""Project"">
-  <Item Name=""My Computer"" Type=""My Computer"">
-    <Item Name=""Main.vi"" Type=""VI"" URL=""Main.vi""/>
-    <Item Name=""Helpers"" Type=""Folder"">
-      <Item Name=""Helper.vi"" Type=""VI"" URL=""Helpers/Helper.vi""/>
-    </Item>
-    <Item Name=""Widget.lvclass"" Type=""LVClass"" URL=""Widget/Widget.lvclass""/>
-    <Item Name=""Build Specifications"" Type=""Build"">
-      <Item Name=""My PPL"" Type=""Packed Library""/>
-    </Item>
-  </Item>
-</Project>";
+        public static readonly string SampleProject = System.IO.File.ReadAllText(System.IO.Path.Combine(
+            System.IO.Path.GetDirectoryName(typeof(TempFolder).Assembly.Location), "Sample.lvproj"));
 
         public string Path { get; } = System.IO.Path.Combine(System.IO.Path.GetTempPath(), System.IO.Path.GetRandomFileName());
 

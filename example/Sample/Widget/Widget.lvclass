@@ -1,0 +1,1 @@
+Placeholder for a class of the sample project.
