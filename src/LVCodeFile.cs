@@ -128,9 +128,9 @@ namespace NationalInstruments.PackageBuilder.Plugins.LVDistributionSupport
             int hash = (int)2166136261;
             hash = (hash * 16777619) ^ base.GetHashCode();
             hash = (hash * 16777619) ^ CallType.GetHashCode();
-            hash = (hash * 16777619) ^ (ClassPath != null ? ClassPath.GetHashCode() : 0);
-            hash = (hash * 16777619) ^ (PathInProject != null ? PathInProject.GetHashCode() : 0);
-            hash = (hash * 16777619) ^ (CallingSequenceFilePath != null ? CallingSequenceFilePath.GetHashCode() : 0);
+            hash = (hash * 16777619) ^ (ClassPath != null ? StringComparer.OrdinalIgnoreCase.GetHashCode(ClassPath) : 0);
+            hash = (hash * 16777619) ^ (PathInProject != null ? StringComparer.OrdinalIgnoreCase.GetHashCode(PathInProject) : 0);
+            hash = (hash * 16777619) ^ (CallingSequenceFilePath != null ? StringComparer.OrdinalIgnoreCase.GetHashCode(CallingSequenceFilePath) : 0);
             hash = (hash * 16777619) ^ (CallingStepId != null ? CallingStepId.GetHashCode() : 0);
             return hash;
          }

@@ -82,8 +82,8 @@ namespace NationalInstruments.PackageBuilder.Plugins.LVDistributionSupport
          unchecked // Overflow is fine, just wrap
          {
             int hash = (int)2166136261;
-            hash = (hash * 16777619) ^ (SourcePath != null ? SourcePath.GetHashCode() : 0);
-            hash = (hash * 16777619) ^ (DestinationRelativePath != null ? DestinationRelativePath.GetHashCode() : 0);
+            hash = (hash * 16777619) ^ (SourcePath != null ? StringComparer.OrdinalIgnoreCase.GetHashCode(SourcePath) : 0);
+            hash = (hash * 16777619) ^ (DestinationRelativePath != null ? StringComparer.OrdinalIgnoreCase.GetHashCode(DestinationRelativePath) : 0);
             return hash;
          }
       }

@@ -47,6 +47,11 @@ namespace LVDistributionSupport.Tests
 
             Assert.Equal(CodeFile("/a/B.vi", "step"), CodeFile("/A/b.VI", "step"));
             Assert.NotEqual(CodeFile("/a/b.vi", "step"), CodeFile("/a/b.vi", "STEP"));
+            Assert.Single(new HashSet<LVCodeFile>
+            {
+                new LVCodeFile(LabVIEWCallTypes.eCallTypeLVClass, "/a/W.lvclass", "/a/W.lvclass", "", "My Computer/W.lvclass"),
+                new LVCodeFile(LabVIEWCallTypes.eCallTypeLVClass, "/A/w.LVCLASS", "/A/w.LVCLASS", "", "my computer/w.LVCLASS")
+            });
             Assert.False(new LVCodeFile(LabVIEWCallTypes.eCallTypeVI, "/a.vi", "", "") ==
                          new LVCodeFile(LabVIEWCallTypes.eCallTypeLVClass, "/a.vi", "", ""));
         }
