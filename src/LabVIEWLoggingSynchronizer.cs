@@ -28,6 +28,7 @@ namespace NationalInstruments.PackageBuilder.Plugins.LVDistributionSupport
                 var ep = new EndpointAddress(LabviewLogHandlerConstants.ServicePipeAddress);
                 var proxy = ChannelFactory<ILabviewLogMessageHandler>.CreateChannel(binding, ep);
                 proxy.OperationComplete();
+                ((IClientChannel)proxy).Close();
                 // Blocks with no timeout until the completion signal is processed.
                 Server.WaitForAllMessagesLogged();
             }
@@ -38,7 +39,11 @@ namespace NationalInstruments.PackageBuilder.Plugins.LVDistributionSupport
 
         private void Dispose(bool disposing)
         {
-            ReleaseUnmanagedResources();
+            // The finalizer thread must not call over the channel or wait for the signal.
+            if (disposing)
+            {
+                ReleaseUnmanagedResources();
+            }
         }
 
         public void Dispose()

@@ -1,7 +1,9 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Runtime.CompilerServices;
 using System.Threading;
+using System.Threading.Tasks;
 using NationalInstruments.PackageBuilder.Engine;
 using NationalInstruments.PackageBuilder.Plugins.LVDistributionSupport;
 using NationalInstruments.TestStand.Interop.AdapterAPI;
@@ -66,6 +68,27 @@ namespace LVDistributionSupport.Tests
                 Stage(session, projects, looseVIs, folder.File("again"), CancellationToken.None, out _, out _);
                 Assert.True(File.Exists(folder.File("again/SupportVIs/Loose.vi")));
             }
+        }
+
+        [Fact]
+        public void AnAbandonedSynchronizerMakesNoCallWhenFinalized()
+        {
+            using (var server = new LabVIEWLogHandlerServer())
+            {
+                Abandon(server);
+                using (new LabVIEWLoggingSynchronizer(server))
+                {
+                    GC.Collect();
+                    GC.WaitForPendingFinalizers();
+                    Assert.False(Task.Run(() => server.WaitForAllMessagesLogged()).Wait(500));
+                }
+            }
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private static void Abandon(LabVIEWLogHandlerServer server)
+        {
+            new LabVIEWLoggingSynchronizer(server);
         }
 
         private static LVProject[] WriteProject(TempFolder folder, out LVCodeFile[] looseVIs)
