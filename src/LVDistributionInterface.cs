@@ -89,32 +89,42 @@ namespace NationalInstruments.PackageBuilder.Plugins.LVDistributionSupport
             _exportedFilePathsByQualifiedName =
                 LabVIEWInterop.GetPackedLibraryExportedFilePathsByQualifiedName(_obnenoSupportPath);
 
-            _getVIsInProjectVI = new GetVIsInProjectVI(GetPathForSupportVi(pplName, "GetDependenciesOfProject.vi"),
-                LabVIEWInterop);
-            _getLvVersionForFilesVI = new GetLVVersionForFilesVI(GetPathForSupportVi(pplName, "GetLVVersionsOfVIs.vi"),
-                LabVIEWInterop);
-            _analyzeDistributionVI = new AnalyzeDistributionVI(GetPathForSupportVi(pplName, "AnalyzeDistribution.vi"),
-                LabVIEWInterop);
-            _stageDistributionVI = new StageDistributionVI(GetPathForSupportVi(pplName, StageDistributionVI.VIName),
-                LabVIEWInterop);
-            _abortDistributionVI = new AbortDistributionVI(GetPathForSupportVi(pplName, "AbortDistribution.vi"),
-                LabVIEWInterop);
-            _resetAbortDistributionVI = new ResetAbortDistributionVI(GetPathForSupportVi(pplName, "ResetAbortDistribution.vi"),
-                LabVIEWInterop);
-            _setObnenoModeVI =
-                new SetObnenoModeVI(GetPathForSupportVi(pplName, "SetObnenoMode.vi"), LabVIEWInterop);
-
-            // When preVersionChecking is set, this wrapper stays null, so
-            // UpdateBuildSpecificationOutputPath would throw NullReferenceException.
-            if (!preVersionChecking)
+            // Wrappers made before a failure are disposed, since no object reaches the caller.
+            try
             {
-                _updateBuildSpecificationOutputPathVI = new UpdateBuildSpecificationOutputPathVI(
-                    GetPathForSupportVi(pplName, UpdateBuildSpecificationOutputPathVI.VIName),
+                _getVIsInProjectVI = new GetVIsInProjectVI(GetPathForSupportVi(pplName, "GetDependenciesOfProject.vi"),
                     LabVIEWInterop);
+                _getLvVersionForFilesVI = new GetLVVersionForFilesVI(GetPathForSupportVi(pplName, "GetLVVersionsOfVIs.vi"),
+                    LabVIEWInterop);
+                _analyzeDistributionVI = new AnalyzeDistributionVI(GetPathForSupportVi(pplName, "AnalyzeDistribution.vi"),
+                    LabVIEWInterop);
+                _stageDistributionVI = new StageDistributionVI(GetPathForSupportVi(pplName, StageDistributionVI.VIName),
+                    LabVIEWInterop);
+                _abortDistributionVI = new AbortDistributionVI(GetPathForSupportVi(pplName, "AbortDistribution.vi"),
+                    LabVIEWInterop);
+                _resetAbortDistributionVI = new ResetAbortDistributionVI(GetPathForSupportVi(pplName, "ResetAbortDistribution.vi"),
+                    LabVIEWInterop);
+                _setObnenoModeVI =
+                    new SetObnenoModeVI(GetPathForSupportVi(pplName, "SetObnenoMode.vi"), LabVIEWInterop);
+
+                // When preVersionChecking is set, this wrapper stays null, so
+                // UpdateBuildSpecificationOutputPath would throw NullReferenceException.
+                if (!preVersionChecking)
+                {
+                    _updateBuildSpecificationOutputPathVI = new UpdateBuildSpecificationOutputPathVI(
+                        GetPathForSupportVi(pplName, UpdateBuildSpecificationOutputPathVI.VIName),
+                        LabVIEWInterop);
+                }
+
+                // Runs only after every wrapper exists, and is included in the second timed phase.
+                _setObnenoModeVI.Call();
+            }
+            catch
+            {
+                Dispose();
+                throw;
             }
 
-            // Runs only after every wrapper exists, and is included in the second timed phase.
-            _setObnenoModeVI.Call();
             _initializationDetails.Add("Initialize Package Builder support for LabVIEW: ");
         }
 
@@ -195,8 +205,10 @@ namespace NationalInstruments.PackageBuilder.Plugins.LVDistributionSupport
                 {
                     // Clears any earlier abort before hooking the token. A token that is already
                     // cancelled throws here, before staging starts.
-                    RegisterAbort(cancellationToken);
-                    _stageDistributionVI.Call(projects, looseVIs, allTopLevelItemPaths, options, out pathTransformsByProject, out dependentPackageNames, out errors);
+                    using (RegisterAbort(cancellationToken))
+                    {
+                        _stageDistributionVI.Call(projects, looseVIs, allTopLevelItemPaths, options, out pathTransformsByProject, out dependentPackageNames, out errors);
+                    }
                 }
             }
         }
@@ -252,12 +264,12 @@ namespace NationalInstruments.PackageBuilder.Plugins.LVDistributionSupport
             _disposed = true;
         }
 
-        private void RegisterAbort(CancellationToken cancellationToken)
+        private CancellationTokenRegistration RegisterAbort(CancellationToken cancellationToken)
         {
             _resetAbortDistributionVI.Call();
-            // The registration is not disposed, so it stays attached to the token after staging
-            // ends. Cancelling later still triggers an abort.
-            cancellationToken.Register(() =>
+            // The caller disposes the registration when staging ends, so cancelling later aborts
+            // nothing.
+            var registration = cancellationToken.Register(() =>
             {
                 // Call the abort via Task.Run because it will block
                 // until the distribution VIs running on other threads complete and thus a long running operation.
@@ -267,6 +279,7 @@ namespace NationalInstruments.PackageBuilder.Plugins.LVDistributionSupport
                 // as the message handling thread in the case of OBNENO. 
             });
             cancellationToken.ThrowIfCancellationRequested();
+            return registration;
         }
     }
 }

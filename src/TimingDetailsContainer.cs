@@ -30,10 +30,9 @@ namespace NationalInstruments.PackageBuilder.Plugins.LVDistributionSupport
             _stopwatch.Stop();
             if (_stopwatch.Elapsed.TotalSeconds > MinimumTimeSpan)
             {
-                // Formats seconds and hundredths with an invariant culture, for example 2.5 s
-                // becomes "2.50". The seconds part does not include whole minutes, so 65 s appears
-                // as "5.00".
-                var time = _stopwatch.Elapsed.ToString("s\\.ff", CultureInfo.InvariantCulture);
+                // Formats the total seconds and hundredths with an invariant culture, for example
+                // 2.5 s becomes "2.50" and 65 s becomes "65.00".
+                var time = _stopwatch.Elapsed.TotalSeconds.ToString("0.00", CultureInfo.InvariantCulture);
                 var suffix = "{0} s".FormatUserText(time);
                 _initializationDetails.Add(new[]
                 {
