@@ -92,20 +92,20 @@ namespace NationalInstruments.PackageBuilder.Plugins.LVDistributionSupport
             // Wrappers made before a failure are disposed, since no object reaches the caller.
             try
             {
-                _getVIsInProjectVI = new GetVIsInProjectVI(GetPathForSupportVi(pplName, "GetDependenciesOfProject.vi"),
+                _getVIsInProjectVI = new GetVIsInProjectVI(GetPathForSupportVi(pplName, GetVIsInProjectVI.VIName),
                     LabVIEWInterop);
-                _getLvVersionForFilesVI = new GetLVVersionForFilesVI(GetPathForSupportVi(pplName, "GetLVVersionsOfVIs.vi"),
+                _getLvVersionForFilesVI = new GetLVVersionForFilesVI(GetPathForSupportVi(pplName, GetLVVersionForFilesVI.VIName),
                     LabVIEWInterop);
-                _analyzeDistributionVI = new AnalyzeDistributionVI(GetPathForSupportVi(pplName, "AnalyzeDistribution.vi"),
+                _analyzeDistributionVI = new AnalyzeDistributionVI(GetPathForSupportVi(pplName, AnalyzeDistributionVI.VIName),
                     LabVIEWInterop);
                 _stageDistributionVI = new StageDistributionVI(GetPathForSupportVi(pplName, StageDistributionVI.VIName),
                     LabVIEWInterop);
-                _abortDistributionVI = new AbortDistributionVI(GetPathForSupportVi(pplName, "AbortDistribution.vi"),
+                _abortDistributionVI = new AbortDistributionVI(GetPathForSupportVi(pplName, AbortDistributionVI.VIName),
                     LabVIEWInterop);
-                _resetAbortDistributionVI = new ResetAbortDistributionVI(GetPathForSupportVi(pplName, "ResetAbortDistribution.vi"),
+                _resetAbortDistributionVI = new ResetAbortDistributionVI(GetPathForSupportVi(pplName, ResetAbortDistributionVI.VIName),
                     LabVIEWInterop);
                 _setObnenoModeVI =
-                    new SetObnenoModeVI(GetPathForSupportVi(pplName, "SetObnenoMode.vi"), LabVIEWInterop);
+                    new SetObnenoModeVI(GetPathForSupportVi(pplName, SetObnenoModeVI.VIName), LabVIEWInterop);
 
                 // When preVersionChecking is set, this wrapper stays null, so
                 // UpdateBuildSpecificationOutputPath would throw NullReferenceException.
