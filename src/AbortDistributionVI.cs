@@ -17,12 +17,12 @@ namespace NationalInstruments.PackageBuilder.Plugins.LVDistributionSupport
       internal const string VIName = "AbortDistribution.vi";
 
       private readonly LVInterop _lvInterop;
-      private readonly LVSupportVI _lVSupportVI;
+      private readonly LVSupportVI _lvSupportVI;
 
       internal AbortDistributionVI(string viPath, LVInterop lvInterop)
       {
          _lvInterop = lvInterop;
-         _lVSupportVI = new LVSupportVI(viPath, _lvInterop);
+         _lvSupportVI = new LVSupportVI(viPath, _lvInterop);
       }
 
       /// <summary>
@@ -37,14 +37,14 @@ namespace NationalInstruments.PackageBuilder.Plugins.LVDistributionSupport
 
          // The output is not read, but deserializing it still runs when the VI returns a non-empty
          // string.
-         _lVSupportVI.Call(input, out Output_AbortDistribution output);
+         _lvSupportVI.Call(input, out Output_AbortDistribution output);
 
          return success;
       }
 
       public void Dispose()
       {
-         _lVSupportVI?.Dispose();
+         _lvSupportVI?.Dispose();
       }
    }
 }

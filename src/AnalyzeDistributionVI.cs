@@ -27,12 +27,12 @@ namespace NationalInstruments.PackageBuilder.Plugins.LVDistributionSupport
       internal const string VIName = "AnalyzeDistribution.vi";
 
       private readonly LVInterop _lvInterop;
-      private readonly LVSupportVI _lVSupportVI;
+      private readonly LVSupportVI _lvSupportVI;
 
       internal AnalyzeDistributionVI(string viPath, LVInterop lvInterop)
       {
          _lvInterop = lvInterop;
-         _lVSupportVI = new LVSupportVI(viPath, _lvInterop);
+         _lvSupportVI = new LVSupportVI(viPath, _lvInterop);
       }
 
       /// <summary>
@@ -51,7 +51,7 @@ namespace NationalInstruments.PackageBuilder.Plugins.LVDistributionSupport
          input.LooseVIs = looseVIs;
          input.BuildOptions = options;
 
-         _lVSupportVI.Call(input, out Output_AnalyzeDistribution output);
+         _lvSupportVI.Call(input, out Output_AnalyzeDistribution output);
 
          // If the VI returns an empty string, output is null and this line throws
          // NullReferenceException.
@@ -60,7 +60,7 @@ namespace NationalInstruments.PackageBuilder.Plugins.LVDistributionSupport
 
       public void Dispose()
       {
-         _lVSupportVI?.Dispose();
+         _lvSupportVI?.Dispose();
       }
    }
 }

@@ -25,12 +25,12 @@ namespace NationalInstruments.PackageBuilder.Plugins.LVDistributionSupport
       internal const string VIName = "GetLVVersionsOfVIs.vi";
 
       private readonly LVInterop _lvInterop;
-      private readonly LVSupportVI _lVSupportVI;
+      private readonly LVSupportVI _lvSupportVI;
 
       internal GetLVVersionForFilesVI(string viPath, LVInterop lvInterop)
       {
          _lvInterop = lvInterop;
-         _lVSupportVI = new LVSupportVI(viPath, _lvInterop);
+         _lvSupportVI = new LVSupportVI(viPath, _lvInterop);
       }
 
       /// <summary>
@@ -63,7 +63,7 @@ namespace NationalInstruments.PackageBuilder.Plugins.LVDistributionSupport
          }
          input.VIPaths = allPaths.ToArray();
 
-         _lVSupportVI.Call(input, out Output_GetLVVersionForUnprocessedFiles output);
+         _lvSupportVI.Call(input, out Output_GetLVVersionForUnprocessedFiles output);
          // Throws if the VI output deserializes to null, which happens when it returns an empty
          // string.
          versionInfo = new List<LVVersionInfo>(output.VersionInfo);
@@ -72,7 +72,7 @@ namespace NationalInstruments.PackageBuilder.Plugins.LVDistributionSupport
 
       public void Dispose()
       {
-         _lVSupportVI?.Dispose();
+         _lvSupportVI?.Dispose();
       }
    }
 }

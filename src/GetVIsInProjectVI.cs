@@ -28,12 +28,12 @@ namespace NationalInstruments.PackageBuilder.Plugins.LVDistributionSupport
       internal const string VIName = "GetDependenciesOfProject.vi";
 
       private readonly LVInterop _lvInterop;
-      private readonly LVSupportVI _lVSupportVI;
+      private readonly LVSupportVI _lvSupportVI;
 
       internal GetVIsInProjectVI(string viPath, LVInterop lvInterop)
       {
          _lvInterop = lvInterop;
-         _lVSupportVI = new LVSupportVI(viPath, _lvInterop);
+         _lvSupportVI = new LVSupportVI(viPath, _lvInterop);
       }
 
       /// <summary>
@@ -50,7 +50,7 @@ namespace NationalInstruments.PackageBuilder.Plugins.LVDistributionSupport
          input.ProjectPath = projectPath;
          if (NiLongPathFile.Exists(projectPath))
          {
-            _lVSupportVI.Call(input, out Output_GetVIsInProject output);
+            _lvSupportVI.Call(input, out Output_GetVIsInProject output);
             // VISourcePaths and VIPathsInProject are treated as parallel arrays; if the second is
             // shorter, indexing it throws IndexOutOfRangeException.
             for (int i = 0; i < output.VISourcePaths.Length; i++)
@@ -85,7 +85,7 @@ namespace NationalInstruments.PackageBuilder.Plugins.LVDistributionSupport
 
       public void Dispose()
       {
-         _lVSupportVI?.Dispose();
+         _lvSupportVI?.Dispose();
       }
    }
 }

@@ -56,22 +56,22 @@ namespace NationalInstruments.PackageBuilder.Plugins.LVDistributionSupport
          //Inputs and Outputs
          const string SerializedInputVIParameter = "SerializedInputData";
          const string SerializedOutputVIParameter = "SerializedOutputData";
-         //Ouputs
+         //Outputs
          const string ReturnCodeName = "ErrorCode";
-         const string Exception = "Exception";
+         const string ExceptionName = "Exception";
 
-         var vIParameters = new VIParameters();
-         vIParameters.Add(SerializedInputVIParameter, serializedInput, VIParameterDirection.In);
-         vIParameters.Add(SerializedOutputVIParameter, serializedOutput, VIParameterDirection.Out);
-         vIParameters.Add(ReturnCodeName, 0, VIParameterDirection.Out);
-         vIParameters.Add(Exception, string.Empty, VIParameterDirection.Out);
+         var viParameters = new VIParameters();
+         viParameters.Add(SerializedInputVIParameter, serializedInput, VIParameterDirection.In);
+         viParameters.Add(SerializedOutputVIParameter, serializedOutput, VIParameterDirection.Out);
+         viParameters.Add(ReturnCodeName, 0, VIParameterDirection.Out);
+         viParameters.Add(ExceptionName, string.Empty, VIParameterDirection.Out);
          RaiseBeforeCalling();
-         _vi.Call(ref vIParameters, false);
+         _vi.Call(ref viParameters, false);
          RaiseCalled();
          // Parameter names must match the VI connector names exactly.
-         serializedOutput = vIParameters.GetParameterValue(SerializedOutputVIParameter).ToString();
-         string viException = vIParameters.GetParameterValue(Exception).ToString();
-         int errorCode = (int)vIParameters.GetParameterValue(ReturnCodeName);
+         serializedOutput = viParameters.GetParameterValue(SerializedOutputVIParameter).ToString();
+         string viException = viParameters.GetParameterValue(ExceptionName).ToString();
+         int errorCode = (int)viParameters.GetParameterValue(ReturnCodeName);
 
          // Return codes are checked before deserializing, so malformed output from a failed call
          // is never parsed.

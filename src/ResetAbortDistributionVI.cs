@@ -17,12 +17,12 @@ namespace NationalInstruments.PackageBuilder.Plugins.LVDistributionSupport
       internal const string VIName = "ResetAbortDistribution.vi";
 
       private readonly LVInterop _lvInterop;
-      private readonly LVSupportVI _lVSupportVI;
+      private readonly LVSupportVI _lvSupportVI;
 
       internal ResetAbortDistributionVI(string viPath, LVInterop lvInterop)
       {
          _lvInterop = lvInterop;
-         _lVSupportVI = new LVSupportVI(viPath, _lvInterop);
+         _lvSupportVI = new LVSupportVI(viPath, _lvInterop);
       }
 
       /// <summary>
@@ -37,14 +37,14 @@ namespace NationalInstruments.PackageBuilder.Plugins.LVDistributionSupport
 
          // The empty input still goes through JSON serialization, so the VI receives an empty
          // object rather than no data.
-         _lVSupportVI.Call(input, out Output_ResetAbortDistribution output);
+         _lvSupportVI.Call(input, out Output_ResetAbortDistribution output);
 
          return success;
       }
 
       public void Dispose()
       {
-         _lVSupportVI?.Dispose();
+         _lvSupportVI?.Dispose();
       }
    }
 }

@@ -20,12 +20,12 @@ namespace NationalInstruments.PackageBuilder.Plugins.LVDistributionSupport
       internal const string VIName = "SetObnenoMode.vi";
 
       private readonly LVInterop _lvInterop;
-      private readonly LVSupportVI _lVSupportVI;
+      private readonly LVSupportVI _lvSupportVI;
 
       internal SetObnenoModeVI(string viPath, LVInterop lvInterop)
       {
          _lvInterop = lvInterop;
-         _lVSupportVI = new LVSupportVI(viPath, _lvInterop);
+         _lvSupportVI = new LVSupportVI(viPath, _lvInterop);
       }
 
       /// <summary>
@@ -38,14 +38,14 @@ namespace NationalInstruments.PackageBuilder.Plugins.LVDistributionSupport
          var input = new Input_SetObnenoModeVI();
 
          // The output type is empty, so nothing is read from the reply beyond the error checks.
-         _lVSupportVI.Call(input, out Output_SetObnenoModeVI output);
+         _lvSupportVI.Call(input, out Output_SetObnenoModeVI output);
 
          return success;
       }
 
       public void Dispose()
       {
-         _lVSupportVI?.Dispose();
+         _lvSupportVI?.Dispose();
       }
    }
 }

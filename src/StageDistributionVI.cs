@@ -15,19 +15,19 @@ namespace NationalInstruments.PackageBuilder.Plugins.LVDistributionSupport
     {
         public event EventHandler BeforeCalling
         {
-            add => _lVSupportVI.BeforeCalling += value;
-            remove => _lVSupportVI.BeforeCalling -= value;
+            add => _lvSupportVI.BeforeCalling += value;
+            remove => _lvSupportVI.BeforeCalling -= value;
         }
 
         private readonly LVInterop _lvInterop;
-        private readonly LVSupportVI _lVSupportVI;
+        private readonly LVSupportVI _lvSupportVI;
 
         internal const string VIName = "StageDistribution.vi";
 
         internal StageDistributionVI(string viPath, LVInterop lvInterop)
         {
             _lvInterop = lvInterop;
-            _lVSupportVI = new LVSupportVI(viPath, _lvInterop);
+            _lvSupportVI = new LVSupportVI(viPath, _lvInterop);
         }
 
         internal void Call(LVProject[] projects, 
@@ -49,7 +49,7 @@ namespace NationalInstruments.PackageBuilder.Plugins.LVDistributionSupport
             input.LooseVIs = looseVIs;
             input.BuildOptions = options;
             input.AllTopLevelItemPaths = allTopLevelPaths;
-            _lVSupportVI.Call(input, out Output_StageDistribution output);
+            _lvSupportVI.Call(input, out Output_StageDistribution output);
 
             dependentPackageNames = output.DependentPackageNames;
 
@@ -87,7 +87,7 @@ namespace NationalInstruments.PackageBuilder.Plugins.LVDistributionSupport
 
         public void Dispose()
         {
-            _lVSupportVI?.Dispose();
+            _lvSupportVI?.Dispose();
         }
 
         [DataContract]

@@ -13,12 +13,12 @@ namespace NationalInstruments.PackageBuilder.Plugins.LVDistributionSupport
         internal const string VIName = "UpdateBuildSpecificationOutputPath.vi";
 
         private readonly LVInterop _lvInterop;
-        private readonly LVSupportVI _lVSupportVI;
+        private readonly LVSupportVI _lvSupportVI;
 
         internal UpdateBuildSpecificationOutputPathVI(string viPath, LVInterop lvInterop)
         {
             _lvInterop = lvInterop;
-            _lVSupportVI = new LVSupportVI(viPath, _lvInterop);
+            _lvSupportVI = new LVSupportVI(viPath, _lvInterop);
         }
 
         /// <summary>
@@ -39,14 +39,14 @@ namespace NationalInstruments.PackageBuilder.Plugins.LVDistributionSupport
                 UpdatedPplDestinationPath = updatedPplDestinationPath
             };
   
-            _lVSupportVI.Call(input, out Output_UpdateBuildSpecificationOutputPathVI output);
+            _lvSupportVI.Call(input, out Output_UpdateBuildSpecificationOutputPathVI output);
 
             return success;
         }
 
         public void Dispose()
         {
-            _lVSupportVI?.Dispose();
+            _lvSupportVI?.Dispose();
         }
 
         /// <summary>
