@@ -35,7 +35,7 @@ namespace NationalInstruments.PackageBuilder.Plugins.LVDistributionSupport
         private MinimumLabVIEWVersionNotFoundException(SerializationInfo info, StreamingContext context)
             : base(info, context)
         {
-            MinimumVersion = (Version)info.GetValue("MinimumVersion", typeof(Version));;
+            MinimumVersion = (Version)info.GetValue("MinimumVersion", typeof(Version));
             FoundVersion = (Version)info.GetValue("FoundVersion", typeof(Version));
         }
 
