@@ -18,7 +18,7 @@ namespace NationalInstruments.PackageBuilder.Plugins.LVDistributionSupport
             Server.PrepareCall();
         }
 
-        private void ReleaseUnmanagedResources()
+        private void SendOperationCompleteAndWait()
         {
             try
             {
@@ -42,7 +42,7 @@ namespace NationalInstruments.PackageBuilder.Plugins.LVDistributionSupport
             // The finalizer thread must not call over the channel or wait for the signal.
             if (disposing)
             {
-                ReleaseUnmanagedResources();
+                SendOperationCompleteAndWait();
             }
         }
 
