@@ -31,15 +31,13 @@ namespace NationalInstruments.PackageBuilder.Plugins.LVDistributionSupport
       /// </summary>
       internal bool Call()
       {
-         bool success = true;
-
          var input = new Input_AbortDistribution();
 
          // The output is not read, but deserializing it still runs when the VI returns a non-empty
          // string.
          _lvSupportVI.Call(input, out Output_AbortDistribution output);
 
-         return success;
+         return true;
       }
 
       public void Dispose()

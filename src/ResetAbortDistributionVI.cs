@@ -31,15 +31,13 @@ namespace NationalInstruments.PackageBuilder.Plugins.LVDistributionSupport
       /// </summary>
       internal bool Call()
       {
-         bool success = true;
-
          var input = new Input_ResetAbortDistribution();
 
          // The empty input still goes through JSON serialization, so the VI receives an empty
          // object rather than no data.
          _lvSupportVI.Call(input, out Output_ResetAbortDistribution output);
 
-         return success;
+         return true;
       }
 
       public void Dispose()

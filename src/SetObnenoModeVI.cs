@@ -33,14 +33,12 @@ namespace NationalInstruments.PackageBuilder.Plugins.LVDistributionSupport
       /// </summary>
       internal bool Call()
       {
-         bool success = true;
-
          var input = new Input_SetObnenoModeVI();
 
          // The output type is empty, so nothing is read from the reply beyond the error checks.
          _lvSupportVI.Call(input, out Output_SetObnenoModeVI output);
 
-         return success;
+         return true;
       }
 
       public void Dispose()

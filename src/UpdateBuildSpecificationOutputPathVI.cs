@@ -30,8 +30,6 @@ namespace NationalInstruments.PackageBuilder.Plugins.LVDistributionSupport
             string buildSpecificationName, 
             string updatedPplDestinationPath)
         {
-            var success = true;
-
             var input = new Input_UpdateBuildSpecificationOutputPathVI
             {
                 BuildSpecificationName = buildSpecificationName,
@@ -41,7 +39,7 @@ namespace NationalInstruments.PackageBuilder.Plugins.LVDistributionSupport
   
             _lvSupportVI.Call(input, out Output_UpdateBuildSpecificationOutputPathVI output);
 
-            return success;
+            return true;
         }
 
         public void Dispose()

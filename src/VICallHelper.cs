@@ -16,8 +16,7 @@ namespace NationalInstruments.PackageBuilder.Plugins.LVDistributionSupport
                 var sourcePath = project.SourcePath;
                 if (!NiLongPathFile.Exists(sourcePath))
                 {
-                    string error = MessageMetadata.FileNotFound.Message.FormatUserText(sourcePath);
-                    errors.Add(error);
+                    errors.Add(MessageMetadata.FileNotFound.Message.FormatUserText(sourcePath));
                 }
             }
         }
