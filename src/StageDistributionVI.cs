@@ -56,17 +56,9 @@ namespace NationalInstruments.PackageBuilder.Plugins.LVDistributionSupport
             // Flattens every project's transforms, then regroups them by project path, so two
             // entries with the same path merge into one array. A null GeneratedFilesByProject or a
             // null PathTransforms entry would throw here.
-            pathTransformsByProject = output.GeneratedFilesByProject
-                .SelectMany(generatedFilesInProject => generatedFilesInProject.PathTransforms,
-                    (generatedFilesInProject, pathTransform) => new
-                    {
-                        generatedFilesInProject,
-                        pathTransform
-                    })
-                .GroupBy(
-                    p => p.generatedFilesInProject.ProjectPath,
-                    p => p.pathTransform
-                )
+            pathTransformsByProject = (from generatedFilesInProject in output.GeneratedFilesByProject
+                    from pathTransform in generatedFilesInProject.PathTransforms
+                    group pathTransform by generatedFilesInProject.ProjectPath)
                 .ToDictionary(gf => gf.Key, gf => gf.ToArray());
             
             // Replaces the caller's array elements in place with the returned projects. Output
